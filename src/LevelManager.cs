@@ -24,6 +24,7 @@ public class LevelManager : MonoBehaviour {
 	public static bool cut = true;
 	public static bool free = false;
 	public static GameManager gameManager;
+	public static float deltaTime { get { return Time.deltaTime; } }
 	
 	void Start () {
 		energy = startEnergy;
