@@ -51,9 +51,9 @@ public static class Program
 
 	static void Hold(string button, float seconds)
 	{
-		Input.held.Add(button);
+		Input.SetButton(button, true);
 		Run(seconds);
-		Input.held.Remove(button);
+		Input.SetButton(button, false);
 	}
 
 	// Calls onClick of the active UI button of that name.

@@ -17,17 +17,33 @@ static class Play
 		LevelManager.lv = 1;
 		LevelManager.pause = LevelManager.free = false;
 		LevelManager.cut = true;
-		Time.timeScale = 1;
-		Input.held.Clear();
-		Input.axes.Clear();
 		Engine.Load(scene);
 	}
 
-	// The game scene after the opening, its cut released.
-	public static void Game()
+	// The game scene after the opening, its cut released; without the spawner unless asked, so
+	// that no ship or balloon meets the player by chance.
+	public static void Game(bool spawner = false)
 	{
 		Start("FlySystemTest");
+		Find("Spawner").SetActive(spawner);
 		Frames(2.1f);
+	}
+
+	// What the game logs while the action runs.
+	public static string Log(System.Action action)
+	{
+		var log = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
+		try { action(); } finally { System.Console.SetOut(console); }
+		return log.ToString();
+	}
+
+	public static GameObject[] All(string name) { return Engine.sceneObjects.Where(o => o.name == name).ToArray(); }
+
+	public static GameObject Spawn(GameObject prefab, Vector3 position)
+	{
+		return (GameObject)Object.Instantiate(prefab, position, Quaternion.identity);
 	}
 
 	public static void Frames(float seconds)
@@ -37,9 +53,9 @@ static class Play
 
 	public static void Hold(string button, float seconds)
 	{
-		Input.held.Add(button);
+		Input.SetButton(button, true);
 		Frames(seconds);
-		Input.held.Remove(button);
+		Input.SetButton(button, false);
 	}
 
 	public static void Press(string button) { Hold(button, Time.fixedDeltaTime); }

@@ -34,6 +34,8 @@ namespace UnityEngine
 			destroys.Clear();
 			pendingLevel = null;
 			foreach (GameObject o in objects.ToArray()) Remove(o);
+			Input.Clear();
+			Time.timeScale = 1;
 		}
 
 		// Every object not kept by DontDestroyOnLoad goes, then the scene of that name or index is built.
@@ -132,8 +134,24 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Dictionary<string, float> axes = new Dictionary<string, float>();
-		public static HashSet<string> held = new HashSet<string>();
-		static HashSet<string> down = new HashSet<string>(), last = new HashSet<string>();
+		static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), last = new HashSet<string>();
+
+		// A button let go and held again is pressed anew, even with no frame between.
+		public static void SetButton(string buttonName, bool isHeld)
+		{
+			if (isHeld) held.Add(buttonName);
+			else {
+				held.Remove(buttonName);
+				last.Remove(buttonName);
+			}
+		}
+
+		internal static void Clear()
+		{
+			axes.Clear();
+			held.Clear();
+			last.Clear();
+		}
 
 		internal static void NextFrame()
 		{
