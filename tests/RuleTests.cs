@@ -1,4 +1,7 @@
+// The rules, branches and error paths that the jobs rest on.
+using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class RuleTests
@@ -32,5 +35,150 @@ public class RuleTests
 		Assert.Equal(LevelManager.maxEnergy, LevelManager.energy);
 		LevelManager.addEnergy(-50);
 		Assert.Equal(150, LevelManager.energy);
+	}
+
+	static int Drain(int lv, int chain, bool free)
+	{
+		Play.Game();
+		LevelManager.lv = lv;
+		LevelManager.chain = chain;
+		LevelManager.free = free;
+		int energy = LevelManager.energy;
+		Play.Frames(2.5f);
+		return energy - LevelManager.energy;
+	}
+
+	[Fact]
+	public void EnergyDrainPeriodScalesWithTheChainAboveLevelOneWithinItsBoundsAndStopsInFreeMode()
+	{
+		Assert.InRange(Drain(2, 5, false), 4, 5);
+		Assert.InRange(Drain(2, 0, false), 11, 13);
+		Assert.Equal(1, Drain(2, 40, false));
+		Assert.Equal(0, Drain(2, 0, true));
+	}
+
+	[Fact]
+	public void JetCostsHalfWithTheAuraNothingInFreeModeAndLeavesNoNegativeEnergy()
+	{
+		Play.Game();
+		LevelManager.chain = LevelManager.auraChain;
+		LevelManager.energy = 100;
+		Play.Press("Boost");
+		Assert.Equal(95, LevelManager.energy);
+		Play.Game();
+		LevelManager.energy = 3;
+		Play.Press("Boost");
+		Assert.Equal(0, LevelManager.energy);
+		Play.Game();
+		LevelManager.free = true;
+		Play.Press("Boost");
+		Assert.Equal(LevelManager.startEnergy, LevelManager.energy);
+	}
+
+	[Fact]
+	public void GaugeShowsMaxThePercentageOfStartEnergyAndEmpty()
+	{
+		Play.Game();
+		LevelManager.free = true;
+		EnergyGauge gauge = Play.Get<EnergyGauge>("EnergyGauge");
+		LevelManager.energy = LevelManager.maxEnergy;
+		Engine.Frame();
+		Assert.Equal("Max", gauge.ratio.text);
+		LevelManager.energy = 75;
+		Play.Frames(5);
+		Assert.InRange(float.Parse(gauge.ratio.text.TrimEnd('%')), 50, 51.5f);
+		Assert.True(gauge.mask.enabled);
+		LevelManager.energy = 0;
+		Engine.Frame();
+		Assert.Equal("Empty", gauge.ratio.text);
+	}
+
+	[Fact]
+	public void AlarmPlaysThreeTimesAndRearmsOnlyMoreThanTwentyAbove()
+	{
+		Play.Game();
+		LevelManager.free = true;
+		AudioSource alarm = Play.Get<AudioSource>("EnergyGauge");
+		LevelManager.energy = 30;
+		int plays = 0;
+		for (int i = 0; i < 250; i++) {
+			bool was = alarm.isPlaying;
+			Engine.Frame();
+			if (alarm.isPlaying && !was) plays++;
+		}
+		Assert.Equal(3, plays);
+		LevelManager.energy = 50;
+		Engine.Frame();
+		LevelManager.energy = 30;
+		Engine.Frame();
+		Assert.False(alarm.isPlaying);
+		LevelManager.energy = 51;
+		Engine.Frame();
+		LevelManager.energy = 30;
+		Engine.Frame();
+		Assert.True(alarm.isPlaying);
+	}
+
+	static string Rank(int score, int maxChain)
+	{
+		Play.Game();
+		LevelManager.score = score;
+		LevelManager.maxChain = maxChain;
+		LevelManager.energy = 0;
+		Play.Frames(2.1f);
+		Play.Get<Result>("Result").timing = new float[5];
+		Text text = Play.Get<Text>("ResultText");
+		for (int i = 0; i < 100 && !text.text.Contains("Rank"); i++) {
+			Thread.Sleep(20);
+			Engine.Frame();
+		}
+		return text.text.Trim().Substring(text.text.Trim().Length - 1);
+	}
+
+	[Fact]
+	public void ResultRankNeedsBothScoreAndMaxChain()
+	{
+		Assert.Equal("S", Rank(150000, 30));
+		Assert.Equal("A", Rank(150000, 29));
+		Assert.Equal("B", Rank(99999, 15));
+		Assert.Equal("C", Rank(50000, 9));
+		Assert.Equal("D", Rank(10000, 4));
+	}
+
+	[Fact]
+	public void HoopChecksItsShaderAndResetsTheChainOnceWhenItExpires()
+	{
+		Play.Game();
+		GameObject prefab = Play.Get<HoopGenerator>("HoopGenerator").hoop;
+		Play.Frames(3.1f);
+		GameObject hoop = Play.All("Hoop(Clone)")[0];
+		LevelManager.chain = 3;
+		Play.Frames(4.6f);
+		Assert.Equal(3, LevelManager.chain);
+		Play.Frames(0.3f);
+		Assert.Equal(0, LevelManager.chain);
+		Assert.False(hoop.GetComponent<Collider>());
+		LevelManager.chain = 2;
+		Play.Frames(0.5f);
+		Assert.Equal(2, LevelManager.chain);
+		prefab.renderer.material = new Material("Standard");
+		string log = Play.Log(() => {
+			Play.Spawn(prefab, new Vector3(0, 1000, 0));
+			Engine.Frame();
+		});
+		Assert.Contains("Use 'Particles/Alpha Blended' shader.", log);
+	}
+
+	[Fact]
+	public void ScenesWithoutAGameManagerSayItAndTheGameStillRuns()
+	{
+		string log = Play.Log(() => Play.Game());
+		Assert.Contains("'GameManager' is not exits.", log);
+		Assert.False(LevelManager.cut);
+		Assert.Equal(LevelManager.startEnergy, LevelManager.energy);
+		Play.Start("Title");
+		Play.Find("GameManager").SetActive(false);
+		log = Play.Log(() => Engine.Frame());
+		Assert.Contains("Not exit 'GameManager'.", log);
 	}
 }
