@@ -65,8 +65,14 @@ public class JobTests
 		Assert.False(Play.Find("EnergyGauge").activeSelf);
 		Assert.False(Play.Find("ScoreGauge").activeSelf);
 		Assert.True(Play.Find("FreeModeText").activeSelf);
+		Text text = Play.Find("FreeModeText").GetComponentInChildren<Text>();
+		float faintest = 1;
 		Play.Press("Boost");
-		Play.Frames(2.5f);
+		for (int i = 0; i < 125; i++) {
+			Engine.Frame();
+			faintest = Mathf.Min(faintest, text.color.a);
+		}
+		Assert.True(faintest < 0.5f);
 		Assert.Equal(LevelManager.startEnergy, LevelManager.energy);
 	}
 

@@ -181,4 +181,39 @@ public class RuleTests
 		log = Play.Log(() => Engine.Frame());
 		Assert.Contains("Not exit 'GameManager'.", log);
 	}
+
+	[Fact]
+	public void ResultCountsTheScoreUpButShowsItAtOnceBelowAThousand()
+	{
+		foreach (int score in new[] { 50000, 500 }) {
+			Play.Game();
+			LevelManager.score = score;
+			LevelManager.energy = 0;
+			Play.Frames(2.1f);
+			Play.Get<Result>("Result").timing = new float[] { 1, 9, 9, 9, 9 };
+			Engine.Frame();
+			Thread.Sleep(300);
+			Engine.Frame();
+			int shown = int.Parse(Play.Get<Text>("ResultText").text.Split(':')[1]);
+			if (score < 1000) Assert.Equal(score, shown);
+			else Assert.InRange(shown, 1, score - 1);
+		}
+	}
+
+	[Fact]
+	public void GeneratorAndShipsTurnAwayFromObstaclesAheadAndBalloonsPushApart()
+	{
+		Play.Game();
+		Transform generator = Play.Find("HoopGenerator").transform;
+		GameObject balloon = Play.Get<Spawner>("Spawner").balloon;
+		Play.Spawn(balloon, generator.position + new Vector3(10, 0, 100));
+		GameObject ship = Play.Spawn(Play.Get<Spawner>("Spawner").battleShip, new Vector3(0, 0, 5000));
+		// A ship heads along -forward, so a new one turns about to head along its spawn forward.
+		Play.Spawn(balloon, ship.transform.position + new Vector3(-20, 0, 200));
+		Transform a = Play.Spawn(balloon, new Vector3(0, -500, 0)).transform, b = Play.Spawn(balloon, new Vector3(30, -500, 0)).transform;
+		Play.Frames(1);
+		Assert.True(generator.forward.x < -0.01f);
+		Assert.True(ship.transform.forward.x < -0.01f);
+		Assert.True((a.position - b.position).magnitude > 31);
+	}
 }
