@@ -59,7 +59,7 @@ namespace UnityEngine
 		{
 			this.name = name;
 			transform = (Transform)AddComponent(types.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform));
-			foreach (Type t in types) if (t != typeof(RectTransform)) AddComponent(t);
+			foreach (Type t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
 			Engine.objects.Add(this);
 		}
 
