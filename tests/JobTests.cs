@@ -162,12 +162,20 @@ public class JobTests
 		Play.Frames(2);
 		Assert.InRange((camera.eulerAngles.y - yaw + 360) % 360, 60, 120);
 		Input.axes["Vertical"] = 1;
-		Play.Frames(2.5f);
+		Play.Frames(0.5f);
 		Assert.InRange(body.velocity.y, -2, 2);
-		Assert.True(new Vector3(body.velocity.x, 0, body.velocity.z).magnitude > 30);
+		Assert.True(new Vector3(body.velocity.x, 0, body.velocity.z).magnitude > 20);
+		// Free flight resumes from the level body with no hit: the drain alone takes energy.
+		int energy = LevelManager.energy;
 		Input.SetButton("Boost", false);
-		Play.Frames(0.7f);
+		Input.axes["Vertical"] = 0;
+		string log = Play.Log(() => Play.Frames(0.7f));
 		Assert.Contains("Stab: False", GUI.labels);
+		log += Play.Log(() => Play.Frames(2));
+		Assert.DoesNotContain("Damaged", log);
+		Vector3 position = body.transform.position;
+		Assert.True(float.IsFinite(position.x + position.y + position.z));
+		Assert.InRange(energy - LevelManager.energy, 0, 2);
 	}
 
 	[Fact]

@@ -63,7 +63,6 @@ namespace UnityEngine
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
 		internal N.Vector3 ToNumerics() { return new N.Vector3(x, y, z); }
-		internal static Vector3 From(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
 
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
@@ -151,9 +150,14 @@ namespace UnityEngine
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) { return From(N.Quaternion.Multiply(a.Q, b.Q)); }
 
+		// The rotation matrix times v: its diagonal keeps a turned unit axis within 1.
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
-			return Vector3.From(N.Vector3.Transform(v.ToNumerics(), q.Q));
+			float x = q.x, y = q.y, z = q.z, w = q.w;
+			return new Vector3(
+				(1 - 2 * (y * y + z * z)) * v.x + 2 * (x * y - w * z) * v.y + 2 * (x * z + w * y) * v.z,
+				2 * (x * y + w * z) * v.x + (1 - 2 * (x * x + z * z)) * v.y + 2 * (y * z - w * x) * v.z,
+				2 * (x * z - w * y) * v.x + 2 * (y * z + w * x) * v.y + (1 - 2 * (x * x + y * y)) * v.z);
 		}
 	}
 
