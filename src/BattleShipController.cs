@@ -40,7 +40,7 @@ public class BattleShipController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		animator = GetComponent<Animator>();
-		currentDirection = -1 * transform.forward;
+		currentDirection = transform.forward;
 	}
 	
 	// Update is called once per frame
@@ -61,7 +61,7 @@ public class BattleShipController : MonoBehaviour {
 		for (int n = 0; n < obstacle.Count; n++){
 			
 			if (!obstacle[n]) {
-				obstacle.RemoveAt(n);
+				obstacle.RemoveAt(n--);
 				continue;
 			}
 			
@@ -80,7 +80,7 @@ public class BattleShipController : MonoBehaviour {
 		for (int n = 0; n < enemy.Count; n++){
 			
 			if (!enemy[n]) {
-				enemy.RemoveAt(n);
+				enemy.RemoveAt(n--);
 				continue;
 			}
 			
@@ -133,8 +133,8 @@ public class BattleShipController : MonoBehaviour {
 			
 			//	Beyond btllefield world
 			if ( (playerVel+dist/b).magnitude >= bulletVelocity ) {
-				b = 1 / (2*(Mathf.Pow(playerVel.magnitude+1, 2) + Mathf.Pow(playerVel.magnitude,2))) * 
-					(Vector3.Dot(playerVel,dist) + Mathf.Sqrt( Mathf.Pow( Vector3.Dot(playerVel, dist) ,2) + 4*(Mathf.Pow(playerVel.magnitude+1, 2) + Mathf.Pow(playerVel.magnitude,2))) );
+				b = 1 / (2*(Mathf.Pow(playerVel.magnitude+1, 2) - Mathf.Pow(playerVel.magnitude,2))) * 
+					(2*Vector3.Dot(playerVel,dist) + Mathf.Sqrt( Mathf.Pow( 2*Vector3.Dot(playerVel, dist) ,2) + 4*(Mathf.Pow(playerVel.magnitude+1, 2) - Mathf.Pow(playerVel.magnitude,2))*dist.sqrMagnitude) );
 				predictedDir = playerVel + dist/b;
 			}
 			//	Usual

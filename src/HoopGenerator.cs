@@ -17,7 +17,7 @@ public class HoopGenerator : MonoBehaviour {
 		generateTimer += Time.deltaTime;
 		if(generateTimer > LevelManager.hoopGeneratePeriod) {
 			// Each hoop takes the spawner's rotation, tilted 90 degrees about its right axis.
-			Quaternion randomRotate = transform.rotation * Quaternion.AngleAxis(90, transform.right);
+			Quaternion randomRotate = transform.rotation * Quaternion.AngleAxis(90, Vector3.right);
 			Instantiate(hoop, transform.position, randomRotate);
 			generateTimer = 0.0f;
 		}

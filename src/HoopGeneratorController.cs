@@ -87,7 +87,7 @@ public class HoopGeneratorController : MonoBehaviour {
 			}
 			else {
 				// 障害物が消えていた場合はそのオブジェクトをリストから削除する
-				obstacle.RemoveAt(i);
+				obstacle.RemoveAt(i--);
 			}
 		}
 
@@ -101,7 +101,7 @@ public class HoopGeneratorController : MonoBehaviour {
 			}
 			else {
 				// 敵が消えていた場合はそのオブジェクトをリストから削除する
-				enemy.RemoveAt(i);
+				enemy.RemoveAt(i--);
 			}
 		}
 
@@ -111,7 +111,7 @@ public class HoopGeneratorController : MonoBehaviour {
 		Quaternion direction = Quaternion.LookRotation(currentDirection.normalized);
 		// Turning rate scales with speed, so a boosted spawner turns faster.
 		transform.rotation = Quaternion.Slerp(transform.rotation, direction, Time.deltaTime * speed / 800);
-		transform.Translate(transform.forward * speed * LevelManager.deltaTime);
+		transform.Translate(Vector3.forward * speed * LevelManager.deltaTime);
 
 		SendMessage("setDebugX", transform.forward.x);
 		SendMessage("setDebugY", transform.forward.y);

@@ -99,7 +99,7 @@ public class MyCharacterController : MonoBehaviour {
 				Vector3 stabAngleCmd = stabVelocityCmd;
 				// If the input points more than 120 degrees away from the camera, the horizontal
 				// heading is mirrored so the body does not spin round to face the camera.
-				if(Mathf.Acos(Vector3.Dot(stabAngleCmd.normalized,pastCameraAngle.normalized)) > 120.0f * Mathf.PI / 180.0f){
+				if(Mathf.Acos(Mathf.Clamp(Vector3.Dot(stabAngleCmd.normalized,pastCameraAngle.normalized),-1.0f,1.0f)) > 120.0f * Mathf.PI / 180.0f){
 					stabAngleCmd.x *= -1.0f;
 					stabAngleCmd.z *= -1.0f;
 				}
@@ -116,7 +116,7 @@ public class MyCharacterController : MonoBehaviour {
 			rigidbody.angularVelocity -= rigidbody.angularVelocity * stabRotationDumping;
 		} else if(canControl){
 			//非安定化飛行モード
-			float upsideDown = Mathf.Acos(Vector3.Dot(transform.up,Vector3.up)) / Mathf.PI;
+			float upsideDown = Mathf.Acos(Mathf.Clamp(Vector3.Dot(transform.up,Vector3.up),-1.0f,1.0f)) / Mathf.PI;
 			
 			//Changeの割合を判定
 			//(姿勢が戻らない場合，自分の操作により姿勢を変更した際にChangeの状態にあった場合)
@@ -148,9 +148,9 @@ public class MyCharacterController : MonoBehaviour {
 				//入力された垂直水平情報から速度方向とカメラの対する角度を算出
 				float aa = Mathf.Atan2(nonStabHorizontalInput, nonStabVarticalInput);
 				//垂直水平を入力方向を考慮に入れて修正
-				nonStabVarticalInput *= -1;
+				float varticalInput = -1 * nonStabVarticalInput;
 				//入力された垂直水平情報から速度方向とカメラの対する角度を算出
-				float ab = Mathf.Atan2(nonStabHorizontalInput, nonStabVarticalInput);
+				float ab = Mathf.Atan2(nonStabHorizontalInput, varticalInput);
 
 				//入力がキャラクターの指向する方向と同じ場合傾かないようにする
 				nonStabTorqueCmd[0] = -1 * Mathf.Cos(ab - crossOfCharacterRightAndCamera) * nonStabPitchForce * inputMagnitude;

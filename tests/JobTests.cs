@@ -141,8 +141,18 @@ public class JobTests
 		Assert.True(player.GetComponent<AudioSource>().volume > 0);
 		Assert.True((camera.position - player.transform.position).magnitude < (cameraStart - player.transform.position).magnitude);
 
+		// Two physics steps between input updates pitch the same way.
+		player.transform.rotation = Quaternion.identity;
+		player.rigidbody.velocity = player.rigidbody.angularVelocity = Vector3.zero;
+		for (int i = 0; i < 25; i++) {
+			Engine.Frame();
+			player.SendMessage("FixedUpdate");
+		}
+		Assert.True(Vector3.Angle(player.transform.up, Vector3.up) > 10);
+
 		Input.axes.Clear();
-		player.transform.rotation = Quaternion.Euler(0, 0, 180);
+		// Upside down at a heading of 8 degrees, up.y rounds below -1.
+		player.transform.rotation = Quaternion.Euler(0, 8, 180);
 		player.rigidbody.velocity = player.rigidbody.angularVelocity = Vector3.zero;
 		Play.Frames(0.1f);
 		Assert.True(player.rigidbody.velocity.y < 0);
@@ -176,6 +186,14 @@ public class JobTests
 		Vector3 position = body.transform.position;
 		Assert.True(float.IsFinite(position.x + position.y + position.z));
 		Assert.InRange(energy - LevelManager.energy, 0, 2);
+		Input.SetButton("Boost", true);
+		Play.Frames(1.6f);
+		Play.Press("TurnRight");
+		Play.Frames(2);
+		// Pulled back, the body still faces the camera's way.
+		Input.axes["Vertical"] = -1;
+		Play.Frames(1);
+		Assert.True(Vector3.Angle(body.transform.forward, new Vector3(camera.forward.x, 0, camera.forward.z)) < 10);
 	}
 
 	[Fact]
@@ -211,10 +229,14 @@ public class JobTests
 	public void Job11_FlyingThroughAHoopScoresChainsLevelsAndRefuels()
 	{
 		Play.Game();
+		Play.Find("HoopGenerator").transform.rotation = Quaternion.Euler(30, 60, 0);
 		LevelManager.score = 4950;
 		LevelManager.energy = 195;
 		Play.Frames(3.1f);
 		GameObject hoop = Play.All("Hoop(Clone)").Single();
+		Transform generator = Play.Find("HoopGenerator").transform;
+		Assert.True(Vector3.Angle(hoop.transform.right, generator.right) < 1);
+		Assert.InRange(Vector3.Angle(hoop.transform.up, generator.up), 89, 91);
 		float scale = hoop.transform.localScale.x;
 		Play.Find("Player").transform.position = hoop.transform.position;
 		string log = Play.Log(() => Play.Frames(0.1f));
@@ -248,6 +270,10 @@ public class JobTests
 		Assert.InRange(moved(), 1, 2.5f);
 		LevelManager.lv = 5;
 		Assert.InRange(moved(), 4, 6);
+		generator.rotation = Quaternion.Euler(0, 90, 0);
+		Vector3 at = generator.position;
+		Play.Frames(Time.fixedDeltaTime);
+		Assert.True(Vector3.Angle(generator.position - at, generator.forward) < 1);
 		player.position = generator.position;
 		Assert.True(moved() > 10);
 	}
@@ -353,6 +379,12 @@ public class JobTests
 		Play.Frames(3);
 		Assert.True(ship.GetComponent<BattleShipController>().canPredict);
 		Assert.True(ship.rigidbody.velocity.magnitude < 1);
+		// A fast player passing ahead is led: the heading swings toward where it will be.
+		ship.transform.position = player.position + new Vector3(0, 0, 400);
+		ship.transform.rotation = Quaternion.identity;
+		player.rigidbody.velocity = new Vector3(150, 0, 150);
+		Play.Frames(0.5f);
+		Assert.True(ship.transform.forward.x < -0.2f);
 	}
 
 	[Fact]

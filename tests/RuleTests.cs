@@ -208,12 +208,13 @@ public class RuleTests
 		GameObject balloon = Play.Get<Spawner>("Spawner").balloon;
 		Play.Spawn(balloon, generator.position + new Vector3(10, 0, 100));
 		GameObject ship = Play.Spawn(Play.Get<Spawner>("Spawner").battleShip, new Vector3(0, 0, 5000));
-		// A ship heads along -forward, so a new one turns about to head along its spawn forward.
-		Play.Spawn(balloon, ship.transform.position + new Vector3(-20, 0, 200));
+		// A ship heads along -forward and keeps that heading when new.
+		Play.Spawn(balloon, ship.transform.position + new Vector3(-20, 0, -200));
 		Transform a = Play.Spawn(balloon, new Vector3(0, -500, 0)).transform, b = Play.Spawn(balloon, new Vector3(30, -500, 0)).transform;
 		Play.Frames(1);
 		Assert.True(generator.forward.x < -0.01f);
 		Assert.True(ship.transform.forward.x < -0.01f);
+		Assert.True(ship.transform.forward.z > 0.99f);
 		Assert.True((a.position - b.position).magnitude > 31);
 	}
 }
