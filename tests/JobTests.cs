@@ -229,12 +229,12 @@ public class JobTests
 	public void Job11_FlyingThroughAHoopScoresChainsLevelsAndRefuels()
 	{
 		Play.Game();
-		Play.Find("HoopGenerator").transform.rotation = Quaternion.Euler(30, 60, 0);
+		Transform generator = Play.Find("HoopGenerator").transform;
+		generator.rotation = Quaternion.Euler(30, 60, 0);
 		LevelManager.score = 4950;
 		LevelManager.energy = 195;
 		Play.Frames(3.1f);
 		GameObject hoop = Play.All("Hoop(Clone)").Single();
-		Transform generator = Play.Find("HoopGenerator").transform;
 		Assert.True(Vector3.Angle(hoop.transform.right, generator.right) < 1);
 		Assert.InRange(Vector3.Angle(hoop.transform.up, generator.up), 89, 91);
 		float scale = hoop.transform.localScale.x;
